@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (namespace UnityEngine), which is the host and is not rebuilt here:
 // only the members the game's scripts call, plainly, plus Engine.RunFrame, which plays the frame loop.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
@@ -304,7 +305,7 @@ namespace UnityEngine
         {
             get
             {
-                if (mAssetBundle == null && bytes != null && Encoding.ASCII.GetString(bytes, 0, Math.Min(7, bytes.Length)) == "UnityFS")
+                if (mAssetBundle == null && bytes != null && bytes.AsSpan().StartsWith("UnityFS"u8))
                 {
                     mAssetBundle = new AssetBundle();
                 }
@@ -352,8 +353,8 @@ namespace UnityEngine
         {
             if (inBytes.Length >= 24 && Encoding.ASCII.GetString(inBytes, 12, 4) == "IHDR")
             {
-                width = inBytes[16] << 24 | inBytes[17] << 16 | inBytes[18] << 8 | inBytes[19];
-                height = inBytes[20] << 24 | inBytes[21] << 16 | inBytes[22] << 8 | inBytes[23];
+                width = BinaryPrimitives.ReadInt32BigEndian(inBytes.AsSpan(16));
+                height = BinaryPrimitives.ReadInt32BigEndian(inBytes.AsSpan(20));
             }
         }
     }
