@@ -34,8 +34,9 @@ public class CaptureFrames : BaseBehaviour {
 
     public static void EndCapture() {
         if(mInstance != null) {
-            // Destroying the object stops Update, ending the sequence.
+            // Destroying the object stops Update, ending the sequence; game time runs freely again.
             Destroy(mInstance.gameObject);
+            Time.captureFramerate = 0;
         }
         mInstance = null;
     }

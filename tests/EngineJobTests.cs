@@ -28,7 +28,7 @@ public class EngineJobTests
         CaptureFrames.EndCapture();
         Engine.RunFrame();
 
-        Assert.Equal(25, Time.captureFramerate);
+        Assert.Equal(0, Time.captureFramerate);
         Assert.Equal(Enumerable.Range(first, 3).Select(inFrame => string.Format("{0:D04} shot.png", inFrame)), Directory.GetFiles("ScreenshotFolder").Select(Path.GetFileName).Order());
     }
 
