@@ -106,6 +106,11 @@ public class DownloadFBPicture : MonoBehaviour
 		if ( inEvent == ResourceEvent.COMPLETE )
 		{
 			UITexture avatarImage = GetComponent<UITexture>();
+			// The picture this one replaces is shown nowhere else.
+			if ( mTex != null )
+			{
+				Destroy( mTex );
+			}
 			mTex = inObject as Texture2D;
 			mTex.name = "DownloadedFBPicture";
 			avatarImage.mainTexture = mTex;

@@ -30,10 +30,14 @@ public class ConnectivityTests
         avatar._MakePixelPerfect = true;
         avatar.UserID = "4";
         Host.RunUntil(() => widget.mainTexture != null);
+        Texture2D first = widget.mainTexture;
+        avatar.UserID = "4";
+        Host.RunUntil(() => widget.mainTexture != first);
         Texture2D picture = widget.mainTexture;
         UnityEngine.Object.Destroy(avatar.gameObject);
 
         Assert.Contains("/4/picture?type=square", Host.mRequests);
+        Assert.True(first == null);
         Assert.Equal(new int[] { 3, 2 }, new int[] { widget.width, widget.height });
         Assert.True(picture == null);
     }
