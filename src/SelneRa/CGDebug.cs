@@ -148,7 +148,7 @@ namespace SelneRa
         /// </summary>
         public static bool CanLog(Mask inMask, Priority inPriority)
         {
-            if((int)inPriority >= (int)mLogPriority || (mDebugMask & inMask) != (Mask)0)
+            if(inPriority >= mLogPriority || (mDebugMask & inMask) != Mask.None)
             {
                 return true;
             }
@@ -158,7 +158,7 @@ namespace SelneRa
 
         public static bool CanLog(Mask inMask)
         {
-            if ((mDebugMask & inMask) != (Mask)0)
+            if ((mDebugMask & inMask) != Mask.None)
             {
                 return true;
             }
