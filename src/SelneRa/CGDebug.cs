@@ -32,10 +32,10 @@ namespace SelneRa
         public enum Priority
         {
             Always = 0,
-            Low = 1 * 10,
-            Mid = 1 * 50,
-            High = 1 * 100,
-            None = 1 * 1000
+            Low = 10,
+            Mid = 50,
+            High = 100,
+            None = 1000
         }
 
         private static Mask mDebugMask;
