@@ -68,7 +68,7 @@ namespace SelneRa
         /// </summary>
         public int GetStepNumber(string inFunnelName, string inEventName)
         {
-            int funnelStep = 0; ;
+            int funnelStep = 0;
 
             if(pInstance != null && _Funnels.Count > 0)
             {
