@@ -170,8 +170,8 @@ public class BotsData
 
         using (StreamWriter sw = new StreamWriter("Assets/Data_Android/botsdata.xml"))
         {
-            XmlSerializer mSerializer = new XmlSerializer(typeof(BotsData));
-            mSerializer.Serialize(sw, mInstance);
+            XmlSerializer serializer = new XmlSerializer(typeof(BotsData));
+            serializer.Serialize(sw, mInstance);
             sw.Flush();
         }
     }
