@@ -16,7 +16,7 @@ public class CaptureFrames : BaseBehaviour {
         // Fixed capture rate advances game time 1/_FrameRate per frame, so each image is one video
         // frame regardless of real speed.
         Time.captureFramerate = _FrameRate;
-        System.IO.Directory.CreateDirectory(_OutFolder);
+        Directory.CreateDirectory(_OutFolder);
     }
 
     void Update() {

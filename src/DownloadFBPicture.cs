@@ -131,5 +131,5 @@ public class DownloadFBPicture : MonoBehaviour
 	
 	private Texture2D	mTex;
 	
-	#endregion;
+	#endregion
 }
